@@ -1,0 +1,11 @@
+namespace Survival.Windows
+{
+    /// <summary>
+    /// Camera framing distance.
+    /// </summary>
+    public enum CameraShot
+    {
+        Far,
+        Close
+    }
+}
