@@ -60,8 +60,8 @@ namespace Survival.Controllers
 		private double _previous;
 		private PlayerJson _playerJson;
 		private Action<string> _stepDone;
-		private IObserver<float> _worldTime;
-		private IObserver<float> _totalPlayerTime;
+		private Observer.Interfaces.IObserver<float> _worldTime;
+		private Observer.Interfaces.IObserver<float> _totalPlayerTime;
 
 		public SaveGameManager(ContainersFactory containers,
 			Builder builder, IDataService dataService,

@@ -12,7 +12,6 @@ using Save.Models;
 using Statistics;
 using Survival.Controllers;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Containers.Models;
 using Things.Models;
 using ThingType = Things.Models.ThingType;

@@ -10,7 +10,6 @@ using Acme.Gui.Interfaces;
 using Acme.Gui.Signals;
 using Acme.Advertising;
 using Other;
-using Acme.Advertising.Controllers;
 using Survival.Controllers;
 using Zenject;
 using Survival.Views;

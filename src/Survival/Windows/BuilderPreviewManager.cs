@@ -1,5 +1,4 @@
 using Zenject;
-using Survival.Remote;
 using Survival.Widgets;
 using Construct;
 using Construct.Model;

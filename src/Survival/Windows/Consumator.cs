@@ -5,10 +5,8 @@ using Containers.Models;
 using Other;
 using Statistics.Signals;
 using Survival.Signals;
-using Things.Collections;
 using Things.Enums;
 using Things.Models;
-using UI;
 using UnityEngine;
 using Zenject;
 

@@ -10,7 +10,6 @@ using Survival.Views;
 using Zenject;
 using Acme.Advertising;
 using Acme.Advertising.Enums;
-using Acme.Advertising.Controllers;
 using Survival.Interfaces;
 using Survival.Signals;
 

@@ -7,19 +7,14 @@ using Acme.Gui.Interfaces;
 using Acme.Localization.Controllers;
 using Acme.Localization.Interfaces;
 using Survival.Controllers;
-using Survival.Localization.Enums;
 using Spreadsheets.Stepables;
-using Spreadsheets.Warnings.Interfaces;
 using Survival.Views.UIPanels;
 using UnityEngine;
-using Util;
 using Debug = UnityEngine.Debug;
 using Containers;
 using Containers.Controllers;
 using Containers.Models;
 using Survival.Widgets;
-using Survival.Windows.Backpack;
-using Survival.Windows.Crafting;
 using Survival.Models;
 
 namespace Survival.Windows.Panels

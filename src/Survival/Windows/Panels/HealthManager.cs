@@ -12,8 +12,6 @@ using Debug = UnityEngine.Debug;
 using Survival.Widgets;
 using Survival.Widgets.Enums;
 using UnityEngine;
-using Acme.Advertising.Models;
-using Util;
 using Survival.Widgets.UI.Button;
 
 namespace Survival.Windows.Panels

@@ -1,11 +1,8 @@
 using Acme.Gui.Interfaces;
 using Acme.Localization.Interfaces;
 using Containers.Controllers;
-using Containers.Interfaces;
 using Containers.Models;
 using Spreadsheets.Stepables;
-using Spreadsheets.Warnings.Interfaces;
-using Survival.Platform;
 using Survival.Signals;
 using Survival.Views.Panels;
 using Debug = UnityEngine.Debug;

@@ -13,7 +13,6 @@ using Other.UISupport;
 using Observer;
 using Observer.Models;
 using Spreadsheets.Stepables;
-using Spreadsheets.Warnings.Interfaces;
 using Statistics;
 using Statistics.Models;
 using Statistics.Signals;
@@ -23,8 +22,6 @@ using Survival.Views.UIView;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Survival.Views.PrimitiveView.Models;
-using Survival.Windows.Backpack;
-using Survival.Windows.Crafting;
 using Other;
 using Zenject;
 using Debug = UnityEngine.Debug;
@@ -53,7 +50,7 @@ namespace Survival.Windows.Panels
         }
 
         private readonly JoysPlayer _player;
-        private readonly PlayerStatusManager _status;
+        private readonly StatusManager _status;
         private readonly UIHudControlsPanel _view;
         private readonly IActivity[] _activities;
         private readonly AnalyticsManager _analytics;
@@ -87,7 +84,7 @@ namespace Survival.Windows.Panels
         private bool _firstChest;
         private DateTime _openTime;
 
-        public HudControlsManager(UIHudControlsPanel view, JoysPlayer player, PlayerStatusManager status, AnalyticsManager analytics, List<IActivity> activities, Swimming onSwimming, Transitions transitions,
+        public HudControlsManager(UIHudControlsPanel view, JoysPlayer player, StatusManager status, AnalyticsManager analytics, List<IActivity> activities, Swimming onSwimming, Transitions transitions,
             HideBeltBar onHideBeltBar, ScreenStateChange screenState, SaveGameManager saveGame, AddSpecialItem getSpecial, RemoveSpecialItem useSpecial, PaidAdvertise advertise, BannerController banner,
             LocalizationManager localization, StatisticsAdd statisticsAdd, StatisticsManager statisticsManager, ObserverManager observerManager, ScreenMessage addItemToScreen, LevelManager levelManager)
         {
