@@ -105,11 +105,11 @@ namespace Host
                 "_hungerRestore", Add<UISimpleButton>("HungerRestore", typeof(Button)), "_thirstRestore", Add<UISimpleButton>("ThirstRestore", typeof(Button)));
             var menu = Go("Menu");
             var dublon = Add<Button>("Dublon");
-            Add<Text>("DublonTime").transform.SetParent(dublon.transform);
+            var dublonTime = Add<Text>("DublonTime", dublon.transform);
             dublon.gameObject.SetActive(false);
             View<UIHudControlsPanel>("Controls", "_buttons", menu, "_pause", Add<Button>("Pause", menu), "_map", Add<Button>("Map", menu),
                 "_backpack", Add<Button>("Backpack", menu), "_crafting", Add<Button>("Crafting", menu), "_action", Add<Button>("Action", typeof(UIPress)),
-                "_actionIcon", Add<Image>("ActionIcon"), "_power", Add<Image>("Power"), "_dublon", dublon, "_dublonTime", dublon.GetComponentInChildren<Text>(),
+                "_actionIcon", Add<Image>("ActionIcon"), "_power", Add<Image>("Power"), "_dublon", dublon, "_dublonTime", dublonTime,
                 "_dublonDescription", Go("DublonDescription", null, false), "_itemIcon", Add<Image>("ItemGet"), "_itemText", Add<Text>("ItemGet"),
                 "_move", Add<Touchpad>("Joystick"), "_look", Add<Touchpad>("LookTouchpad"));
             Set(GameObject.Find("Joystick").GetComponent<Touchpad>(), "_move", true);

@@ -63,6 +63,7 @@ namespace Survival.Controllers
 				return;
 			}
 
+			D.Log("Tutorial step done:", Steps[_step]);
 			_stepDone.Fire(Steps[_step]);
 			_step++;
 			Begin();
