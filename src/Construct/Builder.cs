@@ -121,7 +121,7 @@ namespace Construct
 
         public void Save()
         {
-            _data.SetObject(Key, new BuilderJson { Sections = _sections.Keys.ToList() });
+            _data.SetObject(Key, new BuilderJson { Sections = _sections.Keys.Where(x => !_constructions.Find(x.Element).Temporary).ToList() });
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ namespace Quests
         public void Save()
         {
             _data.SetObject(Key, _states);
+            _data.Save();
         }
 
         public void Load()

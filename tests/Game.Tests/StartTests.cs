@@ -1,10 +1,38 @@
+using System.Linq;
+using Acme.Cloud.DataService.Interfaces;
+using Acme.Gui.Controllers;
+using Construct;
 using Save.Models;
+using Statistics.Signals;
+using Survival.Controllers;
+using Survival.GameOver;
+using Survival.Installers;
+using Survival.Models;
+using Things.Models;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     public class StartTests : GameTest
     {
+        private void Die()
+        {
+            var status = Get<PlayerStatus>();
+            status.Thirst.SetValue(0);
+            status.Health.SetValue(1);
+            Run("frames 40", "frames 1");
+        }
+
+        private static string Item(Ingredient item) => $"{item.Amount} {SurvivalInstaller.Data<Items>("Items").Get(item.Thing).Icon}";
+
+        private static string Box(int index)
+        {
+            var box = GameObject.Find("Box" + index);
+            return box.GetComponent<Text>().text + " " + box.GetComponent<Image>().sprite.name;
+        }
+
         [Fact]
         public void FirstStartCreatesAndSavesANewGameAndTheSecondContinuesIt()
         {
@@ -17,6 +45,126 @@ namespace Game.Tests
             Restart();
 
             Assert.Equal(7, Get<Survival.Controllers.SaveGameManager>().GetPlayer().Dublon);
+        }
+
+        [Fact]
+        public void GameOverShowsPlayTimeInQuarterHoursSharkKillsCollectedItemsAndTheReasonAndNextOpensTheRespawn()
+        {
+            var add = Get<StatisticsAdd>();
+            add.Fire("player.gameTime", 3599);
+            add.Fire("player.sharkKills", 2);
+            add.Fire("resource.collected.all", 5);
+            Die();
+
+            Assert.Equal("GameOver", Scene);
+            Assert.Equal(new[] { "YOU DIED OF THIRST", "3", "2", "5" }, new[] { "Heading", "PlayTime", "SharkKills", "Collected" }.Select(Text));
+            Run("click Next");
+            Assert.Equal("100", Text("Price"));
+        }
+
+        [Fact]
+        public void PayingRespawnsOnAFreePlaceOfTheRaftWithFullStatsAndTheNextDeathCostsMoreThanTheDublonsLeft()
+        {
+            Get<SaveGameManager>().GetPlayer().Dublon = 10;
+            Die();
+            Run("click Next");
+            Assert.Equal(("100", "100"), (Text("Dublons"), Text("Price")));
+
+            Run("click Pay", "frames 1");
+            Assert.Equal("Game", Scene);
+            Assert.Equal(0, Get<SaveGameManager>().GetPlayer().Dublon);
+            var status = Get<PlayerStatus>();
+            Assert.All(new[] { status.Health, status.Hunger, status.Thirst }, x => Assert.Equal(x.Maximum, x.Value));
+            Assert.Equal(Get<Builder>().GetFreeSectionAir(Air.Ground, Air.Center) + Vector3.up, GameObject.Find("Player").transform.position);
+            Assert.NotEqual(0.5f, GameObject.Find("Player").transform.position.x);
+
+            Die();
+            Run("click Next", "click Pay", "frames 1");
+            Assert.Equal(("0", "125"), (Text("Dublons"), Text("Price")));
+            Assert.False(GameObject.Find("Pay").GetComponent<Button>().interactable);
+            Assert.Equal("GameOver", Scene);
+        }
+
+        [Fact]
+        public void TheVideoLeadsToTheBoxesOfTheConfiguredListAndTheOpenedBoxesAreSavedForTheGame()
+        {
+            Die();
+            Run("click Next", "click Video", "android success", "frames 45");
+            Assert.False(GameObject.Find("Restart"));
+            Run("click Box0", "click Box1");
+            var opened = new[] { Box(0), Box(1) };
+            Assert.Subset(SurvivalInstaller.Data<BoxesWindowManager.Settings>("Boxes").Ingredients.Select(Item).ToHashSet(), opened.ToHashSet());
+            Assert.True(GameObject.Find("Restart"));
+
+            Run("click Restart");
+            Assert.Equal(opened, Data.GetObject<PlayerJson>("Player.Data").SavedItems.Select(Item));
+            Run("frames 1");
+            Assert.Equal("Game", Scene);
+        }
+
+        [Fact]
+        public void ANewGameFromTheBoxesDeletesThePlayerAndBuilderDataButKeepsTheConversions()
+        {
+            Get<IDataService>().SetInt("conversions", 3);
+            Die();
+            Run("click Next", "click NewGame", "frames 45", "click Box0");
+            var box = Box(0);
+            Run("click Restart");
+            var data = Data;
+            Assert.False(data.HasKey("Builder.Data"));
+            Assert.Equal(3, data.GetInt("conversions", 0));
+            Assert.Equal(box, Item(data.GetObject<PlayerJson>("Player.Data").SavedItems.Single()));
+
+            Run("frames 1");
+            Assert.Equal("Game", Scene);
+            Assert.True(Data.HasKey("Builder.Data") && Data.HasKey("Player.Data"));
+        }
+
+        // Not reachable through the host: the respawn window clears the inventory before the boxes and a dublon respawn skips them.
+        [Fact]
+        public void BoxesDrawFromTheSavedInventoryAndRestartOnTheMapAfterADublonRespawn()
+        {
+            Die();
+            var player = Get<PlayerManager>();
+            player.GetPlayerJson().RespawnType = RespawnType.Dublon;
+            player.Save();
+            Get<WindowsController>().Window<BoxesWindowManager>().Fire();
+            Run("frames 45", "click Box0", "click Box2");
+            var items = Data.GetObject<PlayerJson>("Player.Data").Containers.SelectMany(x => x.C).Where(x => x.U != "")
+                .Select(x => Item(new Ingredient { Thing = new ThingType(x.U), Amount = x.Q }));
+            Assert.Subset(items.ToHashSet(), new[] { Box(0), Box(2) }.ToHashSet());
+
+            Run("click Restart", "frames 1");
+            Assert.Equal("Map", Scene);
+        }
+
+        [Fact]
+        public void TheAdBridgeTimersAskAndroidForAnInterstitialAfterTwoMinutesAFullScreenVideoAfterFiveAndAVideoAfterTen()
+        {
+            // A fresh bridge starts its timers with the next start.
+            Object.Destroy(GameObject.Find("AndroidCallUnity"));
+            Restart();
+            Run("click Crafting");
+            Assert.DoesNotContain("[Android] showInteractionAD", Run("frames 3590"));
+            Assert.Contains("[Android] showInteractionAD 4", Run("frames 20"));
+            Assert.DoesNotContain("[Android] showFullRewardVideo", Run("frames 5380"));
+            Assert.Contains("[Android] showFullRewardVideo 1", Run("frames 20"));
+            Assert.DoesNotContain("[Android] showRewardVideo", Run("frames 8980"));
+            Assert.Contains("[Android] showRewardVideo 4", Run("frames 20"));
+        }
+
+        [Fact]
+        public void AndroidSuccessGrantsOnlyTheRewardOfTheLastVideoAsked()
+        {
+            Run("press Action", "frames 20", "release Action", "frames 30", "press Action", "frames 90", "release Action");
+            Assert.Contains("[Android] showRewardVideo 6", Run("click Dublon"));
+            var thirst = Get<PlayerStatus>().Thirst;
+            thirst.SetValue(30);
+            Run("frames 1", "click ThirstRestore");
+            var before = thirst.Value;
+            Run("android success");
+            Assert.Equal(before + 50, thirst.Value);
+            Assert.Equal(100, Get<SaveGameManager>().GetPlayer().Dublon);
         }
     }
 }

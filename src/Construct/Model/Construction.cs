@@ -14,11 +14,17 @@ namespace Construct.Model
         [SerializeField] private Air _placement;
         [SerializeField] private SectionType _sectionType;
         [SerializeField] private Vector3 _size = Vector3.one;
+        [SerializeField] private bool _temporary;
 
         public string Uid => _uid;
         public Air Placement => _placement;
         public SectionType SectionType => _sectionType;
         public Vector3 Size => _size;
+
+        /// <summary>
+        /// A temporary piece, such as the barrier of the first launch, is not saved with the raft.
+        /// </summary>
+        public bool Temporary => _temporary;
 
         /// <summary>
         /// The section this piece would make at that cell; the angle is the piece's yaw.

@@ -55,6 +55,8 @@ namespace Survival.Activities
                 var cell = input.Find(held.Uid) ?? input.Cells.FirstOrDefault(x => x.Thing == null);
                 if (cell != null && cell.Quantity < held.StackSize)
                 {
+                    // What cooked so far is done first, so the new input starts from now.
+                    _target.Refresh(StationInstance.Now);
                     cell.Set(held, cell.Quantity + 1);
                     _container.Remove(held.Uid);
                     input.Fire();

@@ -173,6 +173,7 @@ namespace Survival.Installers
             Container.Bind<IActivity>().To<HookActivity>().AsSingle();
             Container.Bind<IActivity>().To<FishingActivity>().AsSingle();
             Container.Bind<IActivity>().To<EatActivity>().AsSingle();
+            Container.Bind<IActivity>().To<HandActivity>().AsSingle();
 
             // The HUD loads the save first, then the tutorial begins, then the HUD is shown.
             Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();

@@ -14,7 +14,7 @@ namespace Survival.Models
     /// </summary>
     public class StationInstance
     {
-        private long _lastSeconds;
+        private long _lastSeconds = Now;
 
         public StationInstance(Settings settings, ContainersFactory containers, Items db)
         {
@@ -31,6 +31,11 @@ namespace Survival.Models
             }
         }
 
+        /// <summary>
+        /// The current time in whole UTC seconds, the clock that Refresh gets.
+        /// </summary>
+        public static long Now => DateTime.UtcNow.ToFileTimeUtc() / 10000000;
+
         public string Uid { get; }
         public string Name { get; }
         public string Panel { get; }
@@ -44,7 +49,7 @@ namespace Survival.Models
         /// </summary>
         public void Refresh(long seconds)
         {
-            if (Manufacture != null && _lastSeconds > 0 && Manufacture.Execute((int) (seconds - _lastSeconds)) > 0)
+            if (Manufacture != null && Manufacture.Execute((int) (seconds - _lastSeconds)) > 0)
             {
                 StorageInput.Fire();
                 StorageOutput.Fire();
