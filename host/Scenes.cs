@@ -255,7 +255,7 @@ namespace Host
         /// <summary>
         /// Sets serialized fields, as the scene file does: pairs of a field name and its value.
         /// </summary>
-        public static void Set(object target, params object[] fields)
+        private static void Set(object target, params object[] fields)
         {
             for (var i = 0; i < fields.Length; i += 2)
             {

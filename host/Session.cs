@@ -16,7 +16,7 @@ namespace Host
     /// </summary>
     public class Session
     {
-        public const float FrameTime = 1 / 30f;
+        private const float FrameTime = 1 / 30f;
 
         private readonly Dictionary<string, PointerEventData> _pressed = new Dictionary<string, PointerEventData>();
         private Dictionary<GameObject, string> _screen = new Dictionary<GameObject, string>();

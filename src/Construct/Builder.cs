@@ -27,8 +27,6 @@ namespace Construct
             _coordinates = coordinates;
         }
 
-        public IEnumerable<Section> Sections => _sections.Keys;
-
         public Section Create(Section section, Construction construction)
         {
             var size = construction.Size;

@@ -12,8 +12,6 @@ namespace DG.Tweening
 		internal Func<float, bool> step; // gets the seconds since the start; true when finished
 		internal float start = Time.time;
 		internal bool active = true;
-		public void Kill() => active = false;
-		public bool IsActive() => active;
 	}
 
 	public class Tweener : Tween { }

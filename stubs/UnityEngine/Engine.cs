@@ -13,7 +13,6 @@ public static class Time
 	public static float time { get; internal set; }
 	public static float deltaTime { get; internal set; }
 	public static float realtimeSinceStartup { get; internal set; }
-	public static int frameCount { get; internal set; }
 }
 
 /// <summary>Stand-in only: the host plays Unity's player loop through Frame and Clear.</summary>
@@ -26,7 +25,7 @@ public static class Engine
 
 	public static void Frame(float deltaTime)
 	{
-		Time.deltaTime = deltaTime; Time.time += deltaTime; Time.realtimeSinceStartup += deltaTime; Time.frameCount++;
+		Time.deltaTime = deltaTime; Time.time += deltaTime; Time.realtimeSinceStartup += deltaTime;
 		var all = Object.FindObjectsOfType<MonoBehaviour>(true);
 		static bool On(MonoBehaviour m) => m && m.gameObject.activeInHierarchy;
 		foreach (var m in all) if (!m.awoken && On(m)) { m.awoken = true; Call(m, "Awake"); }
@@ -63,7 +62,6 @@ public static class Engine
 public static class Debug
 {
 	public static void Log(object message) => Console.Out.WriteLine(message);
-	public static void LogWarning(object message) => Console.Out.WriteLine(message);
 	public static void LogError(object message) => Console.Out.WriteLine(message);
 }
 

@@ -19,8 +19,6 @@ public struct Vector2
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
 	public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
 	public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
-	public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
-	public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
 	public override string ToString() => Mathf.F("({0:F2}, {1:F2})", x, y);
 }
 
@@ -29,7 +27,6 @@ public struct Vector3
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 	public Vector3(float x, float y) : this(x, y, 0) { }
-	public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 	public static Vector3 zero => new(0, 0, 0);
 	public static Vector3 one => new(1, 1, 1);
 	public static Vector3 up => new(0, 1, 0);
@@ -38,6 +35,7 @@ public struct Vector3
 	public static Vector3 back => new(0, 0, -1);
 	public static Vector3 right => new(1, 0, 0);
 	public static Vector3 left => new(-1, 0, 0);
+	public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => S.Sqrt(sqrMagnitude);
 	public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
@@ -108,7 +106,6 @@ public struct Quaternion
 		var q = new Quaternion(a.x * (1 - t) + b.x * k, a.y * (1 - t) + b.y * k, a.z * (1 - t) + b.z * k, a.w * (1 - t) + b.w * k);
 		var m = S.Sqrt(Dot(q, q)); return m < 1e-6f ? identity : new(q.x / m, q.y / m, q.z / m, q.w / m);
 	}
-	public static float Angle(Quaternion a, Quaternion b) { var d = Math.Min(S.Abs(Dot(a, b)), 1); return d > 0.999999f ? 0 : S.Acos(d) * 2 * Mathf.Rad2Deg; }
 	public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
 	public static Quaternion operator *(Quaternion a, Quaternion b) => new(
 		a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -142,7 +139,7 @@ public struct Color
 
 public static class Mathf
 {
-	public const float PI = S.PI, Infinity = float.PositiveInfinity, Deg2Rad = PI / 180, Rad2Deg = 180 / PI, Epsilon = float.Epsilon;
+	public const float PI = S.PI, Infinity = float.PositiveInfinity, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
 	internal static string F(string f, params object[] a) => string.Format(CultureInfo.InvariantCulture, f, a);
 	public static float Abs(float f) => S.Abs(f);
 	public static int Abs(int f) => Math.Abs(f);
@@ -155,13 +152,6 @@ public static class Mathf
 	public static float Clamp01(float v) => Clamp(v, 0, 1);
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float Log10(float f) => S.Log10(f);
-	public static float Sqrt(float f) => S.Sqrt(f);
-	public static float Sin(float f) => S.Sin(f);
-	public static float Cos(float f) => S.Cos(f);
-	public static float Atan2(float y, float x) => S.Atan2(y, x);
-	public static float Floor(float f) => S.Floor(f);
-	public static int FloorToInt(float f) => (int)S.Floor(f);
-	public static int CeilToInt(float f) => (int)S.Ceiling(f);
 	public static float Round(float f) => S.Round(f);
 	public static int RoundToInt(float f) => (int)S.Round(f);
 	public static float Sign(float f) => f >= 0 ? 1 : -1;
@@ -173,7 +163,6 @@ public static class Mathf
 		var d = DeltaAngle(current, target);
 		return -maxDelta < d && d < maxDelta ? target : MoveTowards(current, current + d, maxDelta);
 	}
-	public static bool Approximately(float a, float b) => S.Abs(b - a) < Max(1e-6f * Max(S.Abs(a), S.Abs(b)), Epsilon * 8);
 }
 
 public struct Keyframe { public float time, value; public Keyframe(float time, float value) { this.time = time; this.value = value; } }
@@ -218,7 +207,6 @@ public class Gradient
 public static class Random
 {
 	static System.Random _r = new();
-	public static void InitState(int seed) => _r = new(seed);
 	public static int Range(int minInclusive, int maxExclusive) => minInclusive < maxExclusive ? _r.Next(minInclusive, maxExclusive) : minInclusive;
 	public static float Range(float minInclusive, float maxInclusive) => minInclusive + value * (maxInclusive - minInclusive);
 	public static float value => (float)_r.NextDouble();

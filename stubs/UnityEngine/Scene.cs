@@ -87,7 +87,6 @@ public sealed class GameObject : Object
 	public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 	public string tag { get; set; } = "Untagged";
 	public int layer { get; set; }
-	public GameObject() : this("New Game Object") { }
 	public GameObject(string name, params Type[] components)
 	{
 		this.name = name; comps.Add(transform = new Transform { gameObject = this }); Engine.objects.Add(this);
@@ -132,14 +131,12 @@ public class Component : Object
 public class Behaviour : Component
 {
 	public bool enabled { get; set; } = true;
-	public bool isActiveAndEnabled => enabled && this && gameObject.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
 {
 	internal bool awoken, started;
 	public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
-	public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.m == this);
 }
 
 public class Transform : Component
@@ -159,7 +156,6 @@ public class Transform : Component
 		set => localRotation = _p == null ? value : Quaternion.Inverse(_p.rotation) * value;
 	}
 	public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-	public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 	public Vector3 forward => rotation * Vector3.forward;
 	public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 	public Transform root => _p == null ? this : _p.root;
@@ -173,7 +169,6 @@ public class Transform : Component
 	}
 	public int childCount => ch.Count;
 	public Transform GetChild(int index) => ch[index];
-	public Transform Find(string name) => ch.FirstOrDefault(c => c.name == name);
 }
 
 public class Camera : Behaviour
@@ -203,9 +198,7 @@ public class Material : Object
 	readonly Dictionary<string, float> _f = new();
 	public Shader shader { get; set; }
 	public void SetColor(string name, Color value) => _c[name] = value;
-	public Color GetColor(string name) => _c.GetValueOrDefault(name);
 	public void SetFloat(string name, float value) => _f[name] = value;
-	public float GetFloat(string name) => _f.GetValueOrDefault(name);
 }
 
 public class TextAsset : Object

@@ -36,7 +36,7 @@ namespace Zenject
 		internal Type Concrete;
 		internal Func<DiContainer, object> Method;
 		internal object Instance;
-		internal bool HasInstance, Single, Cached, IsNonLazy;
+		internal bool HasInstance, Single, IsNonLazy;
 
 		internal ConcreteBinder(Type[] contracts, Type concrete)
 		{
@@ -74,18 +74,6 @@ namespace Zenject
 		public ConcreteBinder AsSingle()
 		{
 			Single = true;
-			return this;
-		}
-
-		public ConcreteBinder AsCached()
-		{
-			Cached = true;
-			return this;
-		}
-
-		public ConcreteBinder AsTransient()
-		{
-			Single = Cached = false;
 			return this;
 		}
 
@@ -133,8 +121,6 @@ namespace Zenject
 
 		public List<T> ResolveAll<T>() => ResolveAll(typeof(T)).Cast<T>().ToList();
 
-		public T Instantiate<T>() => (T)Create(typeof(T));
-
 		public void Inject(object obj)
 		{
 			_building.Add(obj.GetType());
@@ -179,7 +165,7 @@ namespace Zenject
 			{
 				_singles[binding.Concrete] = obj;
 			}
-			if (binding.Single || binding.Cached)
+			if (binding.Single)
 			{
 				binding.Instance = obj;
 				binding.HasInstance = true;

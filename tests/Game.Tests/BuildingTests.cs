@@ -17,7 +17,9 @@ namespace Game.Tests
     {
         private static readonly Constructions Pieces = SurvivalInstaller.Data<Constructions>("Constructions");
 
-        private static string[] Raft => Get<Builder>().Sections.Select(s => $"{s.Element} {s.X},{s.Y},{s.Z}").OrderBy(s => s).ToArray();
+        private static string[] Raft => Object.FindObjectsOfType<BoxCollider>().Where(x => Pieces.Find(x.name) != null)
+            .Select(x => (x.name, grid: new Coordinates().ToGrid(x.transform.position)))
+            .Select(x => $"{x.name} {x.grid.X},{x.grid.Y},{x.grid.Z}").OrderBy(s => s).ToArray();
         private static bool Shown(string name) => GameObject.Find(name) != null;
 
         private static Section Put(Builder builder, string uid, int x, int y, int z)

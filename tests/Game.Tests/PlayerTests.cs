@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.Equal(40, Status.Hunger.Value);
             Assert.Equal("40/100", Text("Hunger"));
             Assert.Equal(7, Count("Plank"));
-            Assert.Equal(4, Get<Builder>().Sections.Count(s => s.Element == "ThatchFoundation"));
+            Assert.Equal(4, Object.FindObjectsOfType<BoxCollider>().Count(x => x.name == "ThatchFoundation"));
         }
 
         [Fact]
@@ -129,7 +129,6 @@ namespace Game.Tests
 
             Run("press LookTouchpad", "frames 4", "release LookTouchpad", "frames 1");
             Assert.Null(GameObject.Find("ColliderBarrier"));
-            Assert.DoesNotContain(Get<Builder>().Sections, s => s.Element == "ColliderBarrier");
         }
 
         [Fact]

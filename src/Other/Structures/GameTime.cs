@@ -1,7 +1,7 @@
 namespace Other.Structures
 {
     /// <summary>
-    /// Splits the world clock, in minutes, into whole days and the minutes within the current day.
+    /// The minutes of the world clock within the current day.
     /// </summary>
     public struct GameTime
     {
@@ -9,11 +9,9 @@ namespace Other.Structures
 
         public GameTime(float worldTimeMinutes)
         {
-            Day = (int) (worldTimeMinutes / MinutesInDay);
             TotalMinutesInThisDay = (int) worldTimeMinutes % MinutesInDay;
         }
 
-        public int Day { get; }
         public int TotalMinutesInThisDay { get; }
     }
 }

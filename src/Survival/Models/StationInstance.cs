@@ -18,11 +18,10 @@ namespace Survival.Models
 
         public StationInstance(Settings settings, ContainersFactory containers, Items db)
         {
-            Uid = settings.Uid;
             Name = settings.Name;
             Panel = settings.Panel;
-            StorageInput = containers.Cell(new Storage.Settings { Uid = Uid + ".Input", Size = settings.InputSize }).Storage;
-            StorageOutput = containers.Cell(new Storage.Settings { Uid = Uid + ".Output", Size = settings.OutputSize }).Storage;
+            StorageInput = containers.Cell(new Storage.Settings { Uid = settings.Uid + ".Input", Size = settings.InputSize }).Storage;
+            StorageOutput = containers.Cell(new Storage.Settings { Uid = settings.Uid + ".Output", Size = settings.OutputSize }).Storage;
             Data = Enumerable.Range(0, settings.InputSize)
                 .Select(i => new LongEntry { Key = "Cell" + i, Value = i < settings.Open ? 1 : 0 }).ToArray();
             if (settings.Recipe?.Output?.Length > 0)
@@ -36,7 +35,6 @@ namespace Survival.Models
         /// </summary>
         public static long Now => DateTime.UtcNow.ToFileTimeUtc() / 10000000;
 
-        public string Uid { get; }
         public string Name { get; }
         public string Panel { get; }
         public IStorage StorageInput { get; }

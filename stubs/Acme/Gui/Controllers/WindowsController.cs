@@ -19,7 +19,7 @@ namespace Acme.Gui.Controllers
 			onBack.Listen(Back);
 		}
 
-		public AbstractWindowManager Current => _stack.Count > 0 ? _stack[_stack.Count - 1] : null;
+		private AbstractWindowManager Current => _stack.Count > 0 ? _stack[_stack.Count - 1] : null;
 
 		public OpenSignal<T> Window<T>() where T : AbstractWindowManager
 		{
