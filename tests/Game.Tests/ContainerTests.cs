@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using Containers.Controllers;
 using Containers.Models;
 using Manufactures;
@@ -52,19 +51,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GrillCooksItsInputOverTimeAndCollectMovesTheOutputIntoTheInventory()
+        public void StationsKeepTheirOpenedCellsAndCookWhileTheGameIsClosedAndCollectMovesTheOutputIntoTheInventory()
         {
-            Run("click Belt3");
-            OpenStation(54);
-            Run("press Action", "release Action", "frames 1");
-            Thread.Sleep(4500);
-            Run("press Action", "release Action", "frames 31");
-            Assert.Equal("CookedFish 2", Text("FabricOutput0"));
-            Run("click Collect");
-            Assert.Equal("", Text("FabricOutput0"));
-            Run("click CloseBackpack");
-            Assert.Equal("Gained Cooked fish x2", Text("Console"));
-            Assert.Equal(2, Get<StackContainer>().Count(CookedFish));
+            OpenStation(18);
+            Run("click ChestLock7", "click Backpack1", "click Chest7", "click CloseBackpack", "click Belt3");
+            OpenStation(36);
+            Restart(2000);
+
+            OpenStation(18);
+            Assert.DoesNotContain("locked", Run("click Chest7", "click Backpack5"));
+            Assert.Equal(("", "Plank 4"), (Text("Chest7"), Text("Backpack5")));
+            Run("click CloseBackpack", "click Belt0");
+            OpenStation(36);
+            Run("frames 1");
+            Assert.Equal("CookedFish 1", Text("FabricOutput0"));
+            Run("click Collect", "click CloseBackpack");
+            Assert.Equal("Gained Cooked fish x1", Text("Console"));
+            Assert.Equal(1, Get<StackContainer>().Count(CookedFish));
         }
 
         [Fact]
@@ -84,7 +87,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChestShowsItsStorageALockedCellOpensAfterTheVideoAndItsThingsAreSaved()
+        public void ChestShowsItsStorageAndALockedCellOpensAfterTheVideo()
         {
             OpenStation(18);
             Assert.Equal("Chest", Text("ChestTitle"));
@@ -94,10 +97,6 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("ChestLock9"));
             Assert.Equal("Plank 4", Text("Chest5"));
             Assert.Equal(0, Get<StackContainer>().Count(Plank));
-            Restart();
-            Restart();
-            var cell = Get<StationManager>().Get("Chest").StorageInput.Cells[5];
-            Assert.Equal(("Plank", 4), (cell.Thing.Uid.Uid, cell.Quantity));
         }
 
         [Fact]

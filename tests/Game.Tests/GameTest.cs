@@ -51,11 +51,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Quits, which saves, and starts the game again from the save.
+        /// Quits, which saves, and starts the game again from the save, after the time away given.
         /// </summary>
-        protected void Restart()
+        protected void Restart(int millisecondsAway = 0)
         {
             Run("quit");
+            System.Threading.Thread.Sleep(millisecondsAway);
             Session = Session.Start();
         }
 

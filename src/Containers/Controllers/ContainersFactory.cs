@@ -1,19 +1,22 @@
 using System.Collections.Generic;
 using System.Linq;
 using Containers.Models;
+using Survival.Models;
 using Things.Models;
 
 namespace Containers.Controllers
 {
     /// <summary>
     /// One container per uid for the whole scene. The player's save hands the saved cells in with
-    /// Load and takes them back with Save.
+    /// Load and takes them back with Save; the stations' numbers go with them.
     /// </summary>
     public class ContainersFactory
     {
         private readonly Items _db;
         private readonly Dictionary<string, CellContainer> _containers = new Dictionary<string, CellContainer>();
+        private readonly Dictionary<string, LongEntry[]> _entries = new Dictionary<string, LongEntry[]>();
         private List<StorageJson> _saved = new List<StorageJson>();
+        private List<LongEntry> _savedEntries = new List<LongEntry>();
 
         public ContainersFactory(Items db)
         {
@@ -32,12 +35,28 @@ namespace Containers.Controllers
             return container;
         }
 
-        public void Load(List<StorageJson> saved)
+        /// <summary>
+        /// The numbers of a station, such as its open cells and its progress: each takes its saved
+        /// value, kept as the uid, a dot and the entry's key.
+        /// </summary>
+        public void Entries(string uid, LongEntry[] entries)
+        {
+            _entries[uid] = entries;
+            Fill(uid, entries);
+        }
+
+        public void Load(List<StorageJson> saved, List<LongEntry> entries)
         {
             _saved = saved ?? new List<StorageJson>();
+            _savedEntries = entries ?? new List<LongEntry>();
             foreach (var container in _containers.Values)
             {
                 Fill(container.Storage);
+            }
+
+            foreach (var pair in _entries)
+            {
+                Fill(pair.Key, pair.Value);
             }
         }
 
@@ -55,9 +74,17 @@ namespace Containers.Controllers
             return result;
         }
 
+        public List<LongEntry> SaveEntries()
+        {
+            var result = _savedEntries.Where(x => !_entries.ContainsKey(x.Key.Split('.')[0])).ToList();
+            result.AddRange(_entries.SelectMany(x => x.Value.Select(e => new LongEntry { Key = x.Key + "." + e.Key, Value = e.Value })));
+            return result;
+        }
+
         public void Clear()
         {
             _saved = new List<StorageJson>();
+            _savedEntries = new List<LongEntry>();
             foreach (var container in _containers.Values)
             {
                 container.Storage.Clear();
@@ -75,6 +102,15 @@ namespace Containers.Controllers
             }
 
             storage.Fire();
+        }
+
+        private void Fill(string uid, LongEntry[] entries)
+        {
+            foreach (var entry in entries)
+            {
+                var saved = _savedEntries.FirstOrDefault(x => x.Key == uid + "." + entry.Key);
+                entry.Value = saved?.Value ?? entry.Value;
+            }
         }
     }
 }

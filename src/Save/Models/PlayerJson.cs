@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Containers.Models;
 using Survival.Controllers;
+using Survival.Models;
 using Things.Models;
 using UnityEngine;
 
@@ -27,5 +28,6 @@ namespace Save.Models
         public bool IsDoneTutorial;
         public List<Ingredient> SavedItems = new List<Ingredient>();
         public List<StorageJson> Containers = new List<StorageJson>();
+        public List<LongEntry> Stations = new List<LongEntry>();
     }
 }

@@ -7,7 +7,8 @@ using Save.Models;
 namespace Survival.Controllers
 {
 	/// <summary>
-	/// The player's save under "Player.Data"; the containers are saved and loaded with it.
+	/// The player's save under "Player.Data"; the containers and the stations' numbers are saved
+	/// and loaded with it.
 	/// </summary>
 	public class PlayerManager
 	{
@@ -30,7 +31,7 @@ namespace Survival.Controllers
 			if (_player == null)
 			{
 				_player = _data.GetObject<PlayerJson>(Key);
-				_containers.Load(_player?.Containers);
+				_containers.Load(_player?.Containers, _player?.Stations);
 			}
 
 			return _player;
@@ -46,6 +47,7 @@ namespace Survival.Controllers
 		public void Save()
 		{
 			_player.Containers = _containers.Save();
+			_player.Stations = _containers.SaveEntries();
 			_data.SetObject(Key, _player);
 			_data.SetBool("SaveGameIs", true);
 			_data.Save();

@@ -10,11 +10,12 @@ namespace Survival.Models
 {
     /// <summary>
     /// A station of the raft: a chest keeps things in its input; a fabric turns its input into
-    /// output with its recipe. Data holds one "Cell&lt;i&gt;" entry per input cell, 1 when open.
+    /// output with its recipe. Data holds one "Cell&lt;i&gt;" entry per input cell, 1 when open; it is
+    /// saved with the last refresh and the progress.
     /// </summary>
     public class StationInstance
     {
-        private long _lastSeconds = Now;
+        private readonly LongEntry _refreshed = new LongEntry { Key = "Refreshed", Value = Now };
 
         public StationInstance(Settings settings, ContainersFactory containers, Items db)
         {
@@ -24,10 +25,14 @@ namespace Survival.Models
             StorageOutput = containers.Cell(new Storage.Settings { Uid = settings.Uid + ".Output", Size = settings.OutputSize }).Storage;
             Data = Enumerable.Range(0, settings.InputSize)
                 .Select(i => new LongEntry { Key = "Cell" + i, Value = i < settings.Open ? 1 : 0 }).ToArray();
+            var entries = Data.Append(_refreshed);
             if (settings.Recipe?.Output?.Length > 0)
             {
                 Manufacture = new Manufacture(settings.Recipe, StorageInput.Cells, StorageOutput.Cells, db);
+                entries = entries.Append(Manufacture.Progress);
             }
+
+            containers.Entries(settings.Uid, entries.ToArray());
         }
 
         /// <summary>
@@ -47,13 +52,13 @@ namespace Survival.Models
         /// </summary>
         public void Refresh(long seconds)
         {
-            if (Manufacture != null && Manufacture.Execute((int) (seconds - _lastSeconds)) > 0)
+            if (Manufacture != null && Manufacture.Execute((int) (seconds - _refreshed.Value)) > 0)
             {
                 StorageInput.Fire();
                 StorageOutput.Fire();
             }
 
-            _lastSeconds = seconds;
+            _refreshed.Value = seconds;
         }
 
         public StoragesStateEnum IsEmptyStorages(IStorage storage)
