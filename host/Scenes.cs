@@ -130,7 +130,9 @@ namespace Host
             var recipes = Enumerable.Range(0, 6).Select(i => Add<Button>("Recipe" + i, typeof(Text))).ToArray();
             Panel<UIRecipesPanel>("RecipesPanel", "_recipes", recipes, "_names", recipes.Select(x => x.GetComponent<Text>()).ToArray(), "_craft", Add<Button>("Craft"));
             Panel<UICraftInfoPanel>("CraftInfoPanel", "_icon", Add<Image>("CraftIcon"), "_title", Add<Text>("CraftTitle"), "_text", Add<Text>("CraftText"));
-            Go("DragItem", null, false).AddComponent<UIDragItem>();
+            var dragItem = Add<UIDragItem>("DragItem", typeof(Image));
+            dragItem.gameObject.SetActive(false);
+            Set(dragItem, "_icon", dragItem.GetComponent<Image>());
 
             var graphics = ScriptableObject.CreateInstance<GraphicsSetting>();
             Set(graphics, "_mainMaterial", new Material(), "_armsMaterial", new Material(), "_halloweenMaterial", new Material(),

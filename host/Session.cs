@@ -64,16 +64,18 @@ namespace Host
                     var target = Find(argument);
                     if (target)
                     {
-                        _pressed[argument] = new PointerEventData(null) { pointerPress = target };
+                        _pressed[argument] = new PointerEventData(null) { pointerPress = target, pointerDrag = Handler<IDragHandler>(target) };
                         Send<IPointerDownHandler>(target, x => x.OnPointerDown(_pressed[argument]));
                     }
 
                     break;
                 case "release":
-                    if (_pressed.Remove(argument, out var data))
+                    var names = argument.Split(' ');
+                    if (_pressed.Remove(names[0], out var data))
                     {
                         data.delta = Vector2.zero;
                         Send<IPointerUpHandler>(data.pointerPress, x => x.OnPointerUp(data));
+                        Drop(data, names.Length > 1 ? Find(names[1]) : null);
                     }
 
                     break;
@@ -108,23 +110,64 @@ namespace Host
 
         private static void Send<T>(GameObject target, Action<T> send)
         {
-            foreach (var handler in target.GetComponents<T>())
+            foreach (var handler in target ? target.GetComponents<T>() : new T[0])
             {
                 send(handler);
             }
         }
 
         /// <summary>
-        /// A held finger moves right across what it drags.
+        /// The object that takes the event, as Unity's EventSystem finds it: the target or the
+        /// nearest of its parents with a handler.
+        /// </summary>
+        private static GameObject Handler<T>(GameObject target)
+        {
+            var transform = target.transform;
+            while (transform != null && transform.GetComponent<T>() == null)
+            {
+                transform = transform.parent;
+            }
+
+            return transform?.gameObject;
+        }
+
+        /// <summary>
+        /// A held finger moves right across what it drags; the first move begins the drag.
         /// </summary>
         private void Drag()
         {
-            foreach (var data in _pressed.Values.Where(x => x.pointerPress && x.pointerPress.GetComponent<IDragHandler>() != null))
+            foreach (var data in _pressed.Values.Where(x => x.pointerDrag))
             {
+                if (!data.dragging)
+                {
+                    data.dragging = true;
+                    Send<IBeginDragHandler>(data.pointerDrag, x => x.OnBeginDrag(data));
+                }
+
                 data.delta = new Vector2(10, 0);
                 data.position += data.delta;
-                Send<IDragHandler>(data.pointerPress, x => x.OnDrag(data));
+                Send<IDragHandler>(data.pointerDrag, x => x.OnDrag(data));
             }
+        }
+
+        /// <summary>
+        /// The finger of a drag is lifted over the object given, if any: it gets the drop, then
+        /// the drag ends.
+        /// </summary>
+        private static void Drop(PointerEventData data, GameObject over)
+        {
+            if (!data.dragging || !data.pointerDrag)
+            {
+                return;
+            }
+
+            if (over)
+            {
+                data.pointerEnter = over;
+                Send<IDropHandler>(Handler<IDropHandler>(over), x => x.OnDrop(data));
+            }
+
+            Send<IEndDragHandler>(data.pointerDrag, x => x.OnEndDrag(data));
         }
 
         private void PrintScreen()

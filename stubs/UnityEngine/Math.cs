@@ -19,6 +19,7 @@ public struct Vector2
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
 	public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
 	public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
+	public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
 	public override string ToString() => Mathf.F("({0:F2}, {1:F2})", x, y);
 }
 

@@ -61,11 +61,17 @@ namespace UnityEngine.EventSystems
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public GameObject pointerPress { get; set; }
+		public GameObject pointerDrag { get; set; }
+		public GameObject pointerEnter { get; set; }
+		public bool dragging { get; set; }
 	}
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI

@@ -100,6 +100,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DraggingACellOntoAnotherMovesItsThingButNotOntoALockedChestCell()
+        {
+            OpenStation(18);
+            Run("press Backpack1", "frames 3", "release Backpack1 Chest0");
+            Assert.Equal(("", "Plank 4"), (Text("Backpack1"), Text("Chest0")));
+            Run("press Backpack2", "frames 3", "release Backpack2 Chest7");
+            Assert.Equal(("", 4), (Text("Chest7"), Get<StackContainer>().Count(Leaf)));
+        }
+
+        [Fact]
         public void StackContainerStacksUpToStackSizeThenFillsEmptyCellsAndLosesWhatDoesNotFit()
         {
             var inventory = Get<StackContainer>();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Survival.Widgets
 {
@@ -7,5 +8,11 @@ namespace Survival.Widgets
     /// </summary>
     public class UIDragItem : MonoBehaviour
     {
+        [SerializeField] private Image _icon;
+
+        /// <summary>
+        /// No sprite hides the picture.
+        /// </summary>
+        public void Show(Sprite sprite) => _icon.sprite = sprite;
     }
 }

@@ -24,7 +24,7 @@ namespace Survival.Views.Panels
         public void Listen(string name, Action<int, IStorage> onClick, Action<int, IStorage> onDrag, Action<int> onVideo, UIDragItem dragItem)
         {
             _title.text = name;
-            _cells.Listen(onClick);
+            _cells.Listen(onClick, onDrag, dragItem);
             for (var i = 0; i < _locks.Length; i++)
             {
                 var index = i;

@@ -1,5 +1,6 @@
 using System;
 using Containers;
+using Survival.Widgets;
 using UnityEngine;
 
 namespace Survival.Views.Panels
@@ -18,10 +19,10 @@ namespace Survival.Views.Panels
             _backpack.Set(backpack);
         }
 
-        public void Listen(Action<int, IStorage> onClick)
+        public void Listen(Action<int, IStorage> onClick, UIDragItem dragItem)
         {
-            _belt.Listen(onClick);
-            _backpack.Listen(onClick);
+            _belt.Listen(onClick, onClick, dragItem);
+            _backpack.Listen(onClick, onClick, dragItem);
         }
 
         public void Unlisten()

@@ -20,9 +20,12 @@ namespace Survival.Views.UIPanels
         [SerializeField] private Button _video;
         [SerializeField] private UICells _output;
 
+        private UIDragItem _dragItem;
+
         public void Listen(string name, Action onCollect, Action onVideo, UIDragItem dragItem)
         {
             _title.text = name;
+            _dragItem = dragItem;
             _collect.onClick.AddListener(() => onCollect());
             _video.onClick.AddListener(() => onVideo());
         }
@@ -36,7 +39,7 @@ namespace Survival.Views.UIPanels
         public void ContainerListen(Action<int, IStorage> onClick, Action<int, IStorage> onDrag, IStorage storage)
         {
             _output.Set(storage);
-            _output.Listen(onClick);
+            _output.Listen(onClick, onDrag, _dragItem);
         }
 
         public void ContainerUnlisten(IStorage storage) => _output.Unlisten();

@@ -4,6 +4,7 @@ using Containers.Controllers;
 using Containers.Models;
 using Survival.Controllers;
 using Survival.Views.Panels;
+using Survival.Widgets;
 using UnityEngine;
 
 namespace Survival.Windows.Panels
@@ -17,10 +18,12 @@ namespace Survival.Windows.Panels
         private readonly SelectionManager _selection;
         private readonly IStorage _belt;
         private readonly IStorage _backpack;
+        private readonly UIDragItem _dragItem;
 
-        public InventoryManager(UIInventoryPanel view, SelectionManager selection, ContainersFactory containers)
+        public InventoryManager(UIInventoryPanel view, SelectionManager selection, ContainersFactory containers, UIDragItem dragItem)
         {
             _view = view;
+            _dragItem = dragItem;
             _selection = selection;
             _belt = containers.Cell(new Storage.Settings { Uid = "Belt", Size = 5 }).Storage;
             _backpack = containers.Cell(new Storage.Settings { Uid = "Backpack", Size = 20 }).Storage;
@@ -37,7 +40,7 @@ namespace Survival.Windows.Panels
             _selection.Listen(_view.Refresh);
             _selection.Register(_belt);
             _selection.Register(_backpack);
-            _view.Listen(_selection.OnClick);
+            _view.Listen(_selection.OnClick, _dragItem);
             _selection.Refresh();
         }
 
