@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -15,7 +16,7 @@ public static class Time
 	public static float realtimeSinceStartup { get; internal set; }
 }
 
-/// <summary>Stand-in only: the host plays Unity's player loop through Frame and Clear.</summary>
+/// <summary>Stand-in only: the host plays Unity's player loop through Frame; SceneManager.Load empties the old scene through Clear.</summary>
 public static class Engine
 {
 	internal static readonly List<GameObject> objects = new();
@@ -81,7 +82,9 @@ public static class Application
 			return p;
 		}
 	}
-	public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+	// As Unity asks the device: this machine's own network state.
+	public static NetworkReachability internetReachability =>
+		NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 	public static void OpenURL(string url) => Debug.Log("[Application] OpenURL " + url);
 	public static event Action quitting;
 	public static void Quit() => quitting?.Invoke();

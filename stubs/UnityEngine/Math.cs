@@ -11,14 +11,12 @@ public struct Vector2
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public void Set(float newX, float newY) { x = newX; y = newY; }
 	public static Vector2 zero => new(0, 0);
-	public static Vector2 one => new(1, 1);
 	public float magnitude => S.Sqrt(x * x + y * y);
 	public Vector2 normalized => magnitude > 1e-5f ? new Vector2(x / magnitude, y / magnitude) : default;
 	public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
 	public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-	public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
 	public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
 	public override string ToString() => Mathf.F("({0:F2}, {1:F2})", x, y);
 }
@@ -27,7 +25,6 @@ public struct Vector3
 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-	public Vector3(float x, float y) : this(x, y, 0) { }
 	public static Vector3 zero => new(0, 0, 0);
 	public static Vector3 one => new(1, 1, 1);
 	public static Vector3 up => new(0, 1, 0);
@@ -35,7 +32,6 @@ public struct Vector3
 	public static Vector3 forward => new(0, 0, 1);
 	public static Vector3 back => new(0, 0, -1);
 	public static Vector3 right => new(1, 0, 0);
-	public static Vector3 left => new(-1, 0, 0);
 	public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => S.Sqrt(sqrMagnitude);
@@ -51,14 +47,9 @@ public struct Vector3
 	}
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-	public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
 	public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
 	public static Vector3 operator *(float d, Vector3 a) => a * d;
 	public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
-	public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-	public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-	public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
-	public override int GetHashCode() => HashCode.Combine(x, y, z);
 	public override string ToString() => Mathf.F("({0:F2}, {1:F2}, {2:F2})", x, y, z);
 }
 
@@ -129,7 +120,6 @@ public struct Color
 	public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 	public static Color black => new(0, 0, 0);
 	public static Color white => new(1, 1, 1);
-	public static Color clear => new(0, 0, 0, 0);
 	public static Color Lerp(Color x, Color y, float t)
 	{
 		t = Mathf.Clamp01(t);
@@ -143,11 +133,8 @@ public static class Mathf
 	public const float PI = S.PI, Infinity = float.PositiveInfinity, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
 	internal static string F(string f, params object[] a) => string.Format(CultureInfo.InvariantCulture, f, a);
 	public static float Abs(float f) => S.Abs(f);
-	public static int Abs(int f) => Math.Abs(f);
 	public static float Min(float a, float b) => a < b ? a : b;
-	public static int Min(int a, int b) => a < b ? a : b;
 	public static float Max(float a, float b) => a > b ? a : b;
-	public static int Max(int a, int b) => a > b ? a : b;
 	public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 	public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 	public static float Clamp01(float v) => Clamp(v, 0, 1);
@@ -209,6 +196,4 @@ public static class Random
 {
 	static System.Random _r = new();
 	public static int Range(int minInclusive, int maxExclusive) => minInclusive < maxExclusive ? _r.Next(minInclusive, maxExclusive) : minInclusive;
-	public static float Range(float minInclusive, float maxInclusive) => minInclusive + value * (maxInclusive - minInclusive);
-	public static float value => (float)_r.NextDouble();
 }

@@ -15,12 +15,10 @@ namespace UnityEngine
 
 	public class AndroidJavaObject
 	{
-		readonly string _class;
-		public AndroidJavaObject(string className, params object[] args) => _class = className;
+		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) => Debug.Log(string.Join(" ", new object[] { "[Android]", methodName }.Concat(args ?? new object[0])));
 		public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default; }
 		public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
-		public override string ToString() => _class;
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 
@@ -40,16 +38,13 @@ namespace UnityEngine.Audio
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	public class UnityEventBase<TAction> where TAction : Delegate
 	{
 		protected readonly List<TAction> _l = new();
 		public void AddListener(TAction call) => _l.Add(call);
-		public void RemoveListener(TAction call) => _l.Remove(call);
 		public void RemoveAllListeners() => _l.Clear();
 	}
 	public class UnityEvent : UnityEventBase<UnityAction> { public void Invoke() { foreach (var a in _l.ToArray()) a(); } }
-	public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>> { public void Invoke(T0 arg0) { foreach (var a in _l.ToArray()) a(arg0); } }
 }
 
 namespace UnityEngine.EventSystems
@@ -82,8 +77,8 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick { get; set; } = new();
 		public bool interactable { get; set; } = true;
 	}
-	public class Text : MonoBehaviour { public string text { get; set; } = ""; public Color color { get; set; } = Color.black; }
-	public class Image : MonoBehaviour { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public float fillAmount { get; set; } = 1; }
+	public class Text : MonoBehaviour { public string text { get; set; } = ""; }
+	public class Image : MonoBehaviour { public Sprite sprite { get; set; } public float fillAmount { get; set; } = 1; }
 }
 
 namespace UnityEngine.SceneManagement

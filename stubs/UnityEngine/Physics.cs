@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine physics: LayerMask, RaycastHit and Physics queries against the scene's BoxColliders.
+// Stand-in for UnityEngine physics: LayerMask, RaycastHit, Physics queries against the scene's BoxColliders and the CharacterController.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,7 +20,6 @@ public struct RaycastHit
 	public Vector3 point { get; set; }
 	public float distance { get; set; }
 	public Collider collider { get; set; }
-	public Transform transform => collider?.transform;
 }
 
 public static class Physics
@@ -62,4 +61,17 @@ public static class Physics
 			var q = new Vector3(Mathf.Clamp(position.x, b.lo.x, b.hi.x), Mathf.Clamp(position.y, b.lo.y, b.hi.y), Mathf.Clamp(position.z, b.lo.z, b.hi.z));
 			return (q - position).sqrMagnitude <= radius * radius;
 		}).Select(b => (Collider)b.c).ToArray();
+}
+
+// Moves its transform along the motion and stops short of the first box collider in the way.
+public class CharacterController : Collider
+{
+	const float SkinWidth = 0.08f;
+
+	public void Move(Vector3 motion)
+	{
+		var distance = motion.magnitude;
+		if (Physics.Raycast(transform.position, motion, out var hit, distance + SkinWidth)) distance = Mathf.Max(0, hit.distance - SkinWidth);
+		transform.position += motion.normalized * distance;
+	}
 }

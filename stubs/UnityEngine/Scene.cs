@@ -36,7 +36,6 @@ public class Object
 		if (g) g.transform.root.gameObject.persistent = true;
 	}
 
-	public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 	public static T Instantiate<T>(T original, Transform parent) where T : Object
 	{
 		var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -123,9 +122,6 @@ public class Component : Object
 	public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 	public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 	public T GetComponent<T>() => gameObject.GetComponent<T>();
-	public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-	public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-	public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 }
 
 public class Behaviour : Component
@@ -189,7 +185,6 @@ public class LineRenderer : Component
 	Vector3[] _p = new Vector3[0];
 	public int positionCount { get => _p.Length; set => Array.Resize(ref _p, value); }
 	public void SetPosition(int index, Vector3 position) => _p[index] = position;
-	public Vector3 GetPosition(int index) => _p[index];
 }
 
 public class Material : Object

@@ -44,8 +44,6 @@ namespace Zenject
 
 		public void Listen(Action<TParam1, TParam2> listener) => _listeners.Add(listener);
 
-		public void Unlisten(Action<TParam1, TParam2> listener) => _listeners.Remove(listener);
-
 		public void Fire(TParam1 p1, TParam2 p2)
 		{
 			foreach (var listener in _listeners.ToArray())

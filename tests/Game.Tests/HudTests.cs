@@ -125,7 +125,9 @@ namespace Game.Tests
         [Fact]
         public void CraftingARecipeTakesItsIngredientsAndAddsTheResultOnlyWhenThereAreEnough()
         {
-            Run("click Crafting", "click Recipe1", "click Craft", "click Craft");
+            Run("click Crafting", "click Recipe1");
+            Assert.Equal("thatch_foundation", GameObject.Find("CraftIcon").GetComponent<Image>().sprite.name);
+            Run("click Craft", "click Craft");
             Assert.Equal((0, 0, 4), (Count("Plank"), Count("Leaf"), Count("ThatchFoundation")));
             Run("click Craft");
             Assert.Equal((0, 0, 4), (Count("Plank"), Count("Leaf"), Count("ThatchFoundation")));

@@ -121,14 +121,25 @@ namespace Game.Tests
             Assert.Equal(1, Count("EmptyCup"));
         }
 
-        [Fact]
-        public void TurningTheCameraDoesTheLookStepWhichRemovesTheBarrierOfTheFirstLaunch()
+        private void WalkRightThroughTheRaftsCentre()
         {
+            Player.position = new Vector3(0, 1, 0.5f);
+            Player.rotation = Quaternion.identity;
+            Run("press Joystick", "frames 15", "release Joystick", "frames 1");
+        }
+
+        [Fact]
+        public void TheBarrierOfTheFirstLaunchHoldsThePlayerUntilTurningTheCameraDoesTheLookStepWhichRemovesIt()
+        {
+            WalkRightThroughTheRaftsCentre();
+            Assert.InRange(Player.position.x, 0.1f, 0.25f);
             Run("press LookTouchpad", "frames 4", "release LookTouchpad", "frames 1");
             Assert.NotNull(GameObject.Find("ColliderBarrier"));
 
             Run("press LookTouchpad", "frames 4", "release LookTouchpad", "frames 1");
             Assert.Null(GameObject.Find("ColliderBarrier"));
+            WalkRightThroughTheRaftsCentre();
+            Assert.True(Player.position.x > 0.75f);
         }
 
         [Fact]

@@ -7,8 +7,9 @@ namespace Survival.Controllers
 {
 	/// <summary>
 	/// The player: walks and looks with the joysticks, and swims where no piece of the raft is
-	/// below.
+	/// below. Its controller stops it at the raft's pieces.
 	/// </summary>
+	[RequireComponent(typeof(CharacterController))]
 	public class Movement : MonoBehaviour
 	{
 		[Inject] private JoysPlayer _joys;
@@ -20,6 +21,12 @@ namespace Survival.Controllers
 		[SerializeField] private float _pitch = 30;
 
 		private bool _swim;
+		private CharacterController _controller;
+
+		private void Awake()
+		{
+			_controller = GetComponent<CharacterController>();
+		}
 
 		private void Update()
 		{
@@ -30,7 +37,7 @@ namespace Survival.Controllers
 			_camera.localRotation = Quaternion.Euler(_pitch, 0, 0);
 
 			var move = _joys.Move * (_speed * Time.deltaTime);
-			transform.position += transform.rotation * new Vector3(move.x, 0, move.y);
+			_controller.Move(transform.rotation * new Vector3(move.x, 0, move.y));
 
 			var swim = !Physics.Raycast(transform.position, Vector3.down, out var hit, 3) || hit.collider.CompareTag("Water");
 			if (swim != _swim)

@@ -18,13 +18,15 @@ namespace Survival.Windows.Panels
         private readonly RecipesManager _recipes;
         private readonly StackContainer _container;
         private readonly LocalizationManager _localization;
+        private readonly Items _items;
 
-        public CraftInfoManager(UICraftInfoPanel view, RecipesManager recipes, StackContainer container, LocalizationManager localization)
+        public CraftInfoManager(UICraftInfoPanel view, RecipesManager recipes, StackContainer container, LocalizationManager localization, Items items)
         {
             _view = view;
             _recipes = recipes;
             _container = container;
             _localization = localization;
+            _items = items;
         }
 
         public string Uid => "CraftInfo";
@@ -46,7 +48,7 @@ namespace Survival.Windows.Panels
         private void Show(Recipe recipe)
         {
             var result = recipe.Result.Thing.Uid;
-            _view.Show(result, _localization.Get(result, "Name"), string.Join(", ",
+            _view.Show(_items.Get(recipe.Result.Thing).Icon, _localization.Get(result, "Name"), string.Join(", ",
                 recipe.Ingredients.Select(x => $"{_localization.Get(x.Thing.Uid, "Name")} {_container.Count(x.Thing)}/{x.Amount}")));
         }
     }
