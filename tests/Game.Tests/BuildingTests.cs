@@ -2,8 +2,6 @@ using System.Linq;
 using Construct;
 using Construct.Model;
 using Containers.Controllers;
-using Save.Models;
-using Survival.Controllers;
 using Survival.Installers;
 using Survival.Models;
 using Survival.Windows;

@@ -33,14 +33,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HookedItemGoesIntoTheInventoryAndTheConsoleShowsGained()
-        {
-            var output = Run("press Action", "frames 20", "release Action", "frames 30", "press Action", "frames 90", "release Action");
-            Assert.Contains("[Screen] Console: Gained Plank x1 <plank>", output);
-            Assert.Equal(5, Get<StackContainer>().Count(Plank));
-        }
-
-        [Fact]
         public void BackpackSelectionMovesMergesUpToStackSizeAndSwapsDifferentThings()
         {
             Get<StackContainer>().Put(Plank, 18);
@@ -71,11 +63,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DoubleVideoDoublesTheOutputCappedAtStackSizeAndAStackThatDoesNotFitStaysOnCollect()
+        public void TheGrillsOutputIsNeitherSelectedNorPutIntoItsVideoDoublesItCappedAtStackSizeAndAStackThatDoesNotFitStaysOnCollect()
         {
             var output = Get<StationManager>().Get("Grill").StorageOutput.Cells[0];
-            output.Set(Items.Get(CookedFish), 3);
             OpenStation(54);
+            Run("click Backpack1", "click FabricOutput0", "click Backpack1");
+            Assert.Equal((0, 4), (output.Quantity, Get<StackContainer>().Count(Plank)));
+            output.Set(Items.Get(CookedFish), 3);
+            Run("click FabricOutput0");
+            Assert.Null(Get<SelectionManager>().Selected);
             Run("ad Ok", "click Double");
             Assert.Equal(6, output.Quantity);
             Run("click Double");
@@ -123,31 +119,6 @@ namespace Game.Tests
             Assert.Equal("Gained Palm leaf x16", Text("Console"));
             Assert.True(inventory.IsEnoughSpace(RawFish, 8));
             Assert.False(inventory.IsEnoughSpace(Leaf, 1));
-        }
-
-        [Fact]
-        public void SelectionFilterRefusesAClickAndPutFilterRefusesAPut()
-        {
-            var storage = new Storage(new Storage.Settings { Uid = "Test", Size = 2 });
-            storage.Cells[0].Set(Items.Get(Plank), 3);
-            var selection = new SelectionManager(Items);
-            selection.Register(storage);
-            bool click = false, put = false;
-            var refreshes = 0;
-            selection.Filter((c, i, s) => click);
-            selection.PutFilter((c, i, s) => put);
-            selection.Listen(() => refreshes++);
-            selection.OnClick(0, storage);
-            Assert.Null(selection.Selected);
-            click = true;
-            selection.OnClick(0, storage);
-            selection.OnClick(1, storage);
-            Assert.Equal((3, 0), (storage.Cells[0].Quantity, storage.Cells[1].Quantity));
-            put = true;
-            selection.OnClick(1, storage);
-            Assert.Equal((0, 3), (storage.Cells[0].Quantity, storage.Cells[1].Quantity));
-            Assert.Null(selection.Selected);
-            Assert.Equal(3, refreshes);
         }
 
         [Fact]

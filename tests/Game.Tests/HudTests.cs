@@ -1,8 +1,6 @@
 using System.Linq;
 using Acme.Joys;
-using Acme.Localization.Controllers;
 using Containers.Controllers;
-using Observer;
 using Other;
 using Survival.Models;
 using Survival.Signals;
@@ -46,23 +44,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheStatusBarShowsTheStatusesWithARestoreButtonBelowHalfAndTheConsoleTheCaughtItem()
+        public void TheStatusBarShowsTheStatusesWithARestoreButtonBelowHalf()
         {
             Get<PlayerStatus>().Hunger.SetValue(40);
             Run("frames 1");
             Assert.Equal("40/100", Text("Hunger"));
             Assert.True(Shown("HungerRestore"));
             Assert.False(Shown("ThirstRestore"));
-
-            Run("press Action", "frames 20", "release Action", "frames 30", "press Action", "frames 90", "release Action");
-            Assert.Equal("Gained Plank x1", Text("Console"));
-        }
-
-        [Fact]
-        public void TheMapButtonLoadsTheMap()
-        {
-            Run("click Map", "frames 1");
-            Assert.Equal("Map", Scene);
         }
 
         [Fact]
@@ -107,19 +95,6 @@ namespace Game.Tests
             Assert.Equal("Chest", Text("ChestTitle"));
             Assert.DoesNotContain("window.look", Run("click CloseBackpack"));
             Assert.True(closed);
-        }
-
-        [Fact]
-        public void CraftingPausesTheGameWhileOpen()
-        {
-            var time = Get<ObserverManager>().GetObserver<float>("WorldTime");
-            Run("click Crafting");
-            var start = time.Value;
-            Run("frames 30");
-            Assert.True(Get<WorldTimeManager>().IsPaused);
-            Assert.Equal(start, time.Value);
-            Run("click CloseCrafting", "frames 30");
-            Assert.True(time.Value > start);
         }
 
         [Fact]

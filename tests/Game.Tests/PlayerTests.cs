@@ -1,5 +1,3 @@
-using System.Linq;
-using Construct;
 using Containers.Controllers;
 using Save.Models;
 using Statistics;
@@ -17,24 +15,6 @@ namespace Game.Tests
         private static PlayerStatus Status => Get<PlayerStatus>();
         private static Transform Player => Object.FindObjectOfType<Movement>().transform;
         private static int Count(string uid) => Get<StackContainer>().Count(new ThingType(uid));
-
-        [Fact]
-        public void ANewPlayerIsSavedWithFullStatsAndARestartLoadsPositionStatsRaftAndInventory()
-        {
-            Assert.Equal(new[] { 100, 100, 100 }, new[] { Saved.Health, Saved.Hunger, Saved.Thirst });
-            Assert.NotEmpty(Saved.Containers);
-
-            Player.position = new Vector3(0.5f, 1, 0.3f);
-            Status.Hunger.SetValue(40);
-            Get<StackContainer>().Put(new ThingType("Plank"), 3);
-            Restart();
-
-            Assert.Equal(new Vector3(0.5f, 1, 0.3f), Player.position);
-            Assert.Equal(40, Status.Hunger.Value);
-            Assert.Equal("40/100", Text("Hunger"));
-            Assert.Equal(7, Count("Plank"));
-            Assert.Equal(4, Object.FindObjectsOfType<BoxCollider>().Count(x => x.name == "ThatchFoundation"));
-        }
 
         [Fact]
         public void TheGameSavesItselfAfterMoreThanFifteenSecondsAndWhenTheSceneUnloads()

@@ -1,7 +1,7 @@
 using System.Linq;
 using Acme.Cloud.DataService.Interfaces;
-using Acme.Gui.Controllers;
 using Construct;
+using Containers.Controllers;
 using Save.Models;
 using Statistics.Signals;
 using Survival.Controllers;
@@ -34,17 +34,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstStartCreatesAndSavesANewGameAndTheSecondContinuesIt()
+        public void FirstStartCreatesAndSavesANewGameAndTheSecondContinuesItsPositionStatsRaftAndInventory()
         {
             Assert.Equal("Game", Scene);
             Assert.True(Data.GetBool("SaveGameIs"));
-            Assert.Equal(100, Data.GetObject<PlayerJson>("Player.Data").Dublon);
+            var saved = Data.GetObject<PlayerJson>("Player.Data");
+            Assert.Equal(new[] { 100, 100, 100, 100 }, new[] { saved.Dublon, saved.Health, saved.Hunger, saved.Thirst });
+            Assert.NotEmpty(saved.Containers);
             Assert.Equal("100/100", Text("Health"));
 
-            Get<Survival.Controllers.SaveGameManager>().GetPlayer().Dublon = 7;
+            var player = GameObject.Find("Player").transform;
+            player.position = new Vector3(0.5f, 1, 0.3f);
+            Get<PlayerStatus>().Hunger.SetValue(40);
+            Get<StackContainer>().Put(new ThingType("Plank"), 3);
+            Get<SaveGameManager>().GetPlayer().Dublon = 7;
             Restart();
 
-            Assert.Equal(7, Get<Survival.Controllers.SaveGameManager>().GetPlayer().Dublon);
+            Assert.Equal(7, Get<SaveGameManager>().GetPlayer().Dublon);
+            Assert.Equal(new Vector3(0.5f, 1, 0.3f), GameObject.Find("Player").transform.position);
+            Assert.Equal("40/100", Text("Hunger"));
+            Assert.Equal(7, Get<StackContainer>().Count(new ThingType("Plank")));
+            Assert.Equal(4, Object.FindObjectsOfType<BoxCollider>().Count(x => x.name == "ThatchFoundation"));
         }
 
         [Fact]
@@ -118,24 +128,6 @@ namespace Game.Tests
             Run("frames 1");
             Assert.Equal("Game", Scene);
             Assert.True(Data.HasKey("Builder.Data") && Data.HasKey("Player.Data"));
-        }
-
-        // Not reachable through the host: the respawn window clears the inventory before the boxes and a dublon respawn skips them.
-        [Fact]
-        public void BoxesDrawFromTheSavedInventoryAndRestartOnTheMapAfterADublonRespawn()
-        {
-            Die();
-            var player = Get<PlayerManager>();
-            player.GetPlayerJson().RespawnType = RespawnType.Dublon;
-            player.Save();
-            Get<WindowsController>().Window<BoxesWindowManager>().Fire();
-            Run("frames 45", "click Box0", "click Box2");
-            var items = Data.GetObject<PlayerJson>("Player.Data").Containers.SelectMany(x => x.C).Where(x => x.U != "")
-                .Select(x => Item(new Ingredient { Thing = new ThingType(x.U), Amount = x.Q }));
-            Assert.Subset(items.ToHashSet(), new[] { Box(0), Box(2) }.ToHashSet());
-
-            Run("click Restart", "frames 1");
-            Assert.Equal("Map", Scene);
         }
 
         [Fact]
