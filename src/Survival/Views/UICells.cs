@@ -44,7 +44,6 @@ namespace Survival.Views
 
         public void Unlisten()
         {
-            _onClick = _onDrag = null;
             foreach (var button in _buttons)
             {
                 button.onClick.RemoveAllListeners();
