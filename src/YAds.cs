@@ -303,7 +303,10 @@ public class YAdsController : MonoBehaviour
         Debug.LogError("返回="+ msg);
         if (msg.Equals("success"))
         {
-            OnRewardSuccess?.Invoke();
+            // Cleared before it runs, so a later video's success does not grant it again.
+            var action = OnRewardSuccess;
+            OnRewardSuccess = null;
+            action?.Invoke();
         }
     }
 
@@ -353,6 +356,8 @@ public class YAdsController : MonoBehaviour
     {
         Debug.LogError("YAdsController ShowVideo" + type + " " + desc);
         playVideoTime = Time.time;
+        // This video grants nothing, so an earlier video's reward does not wait for its success.
+        OnRewardSuccess = null;
         AndroidJavaObject jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("showRewardVideo",type,desc);
     }

@@ -125,7 +125,7 @@ namespace Other
             _vector3.x = 360 * _state;
             transform.eulerAngles = _vector3;
 
-            if (_state > 0.55)
+            if (_state > 0.6)
             {
                 _day = DayState.Night;
             }
@@ -145,7 +145,7 @@ namespace Other
             var percentage = (float)_gameTime.TotalMinutesInThisDay / _worldTime.MinutesInDay;
             // Times before sunrise wrap to the end of the cycle, e.g. percentage 0.1 with sunrise
             // 0.25 gives 0.85.
-            _state = percentage <= _sunrise ? 1 + percentage - _sunrise : percentage - _sunrise;
+            _state = percentage < _sunrise ? 1 + percentage - _sunrise : percentage - _sunrise;
         }
     }
 }

@@ -46,7 +46,7 @@ namespace Game.Tests
         public void StationsKeepTheirOpenedCellsAndCookWhileTheGameIsClosedAndCollectMovesTheOutputIntoTheInventory()
         {
             OpenStation(18);
-            Run("click ChestLock7", "click Backpack1", "click Chest7", "click CloseBackpack", "click Belt3");
+            Run("ad Ok", "click ChestLock7", "click Backpack1", "click Chest7", "click CloseBackpack", "click Belt3");
             OpenStation(36);
             Restart(2000);
 
@@ -89,6 +89,7 @@ namespace Game.Tests
             Assert.Equal("Chest", Text("ChestTitle"));
             Assert.Null(GameObject.Find("ChestLock4"));
             Assert.Contains("Chest5 is locked", Run("click Backpack1", "click Chest5"));
+            Assert.Contains("Chest5 is locked", Run("click ChestLock5", "click Chest5"));
             Run("ad Ok", "click ChestLock5", "click Chest5");
             Assert.NotNull(GameObject.Find("ChestLock9"));
             Assert.Equal("Plank 4", Text("Chest5"));

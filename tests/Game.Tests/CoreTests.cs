@@ -54,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void LaunchesPlayTimeAndCollectedDublonsAreCountedPerGameAndOverAllGamesAndSurviveARestart()
         {
-            Run("press Action", "frames 20", "release Action", "frames 30", "press Action", "frames 90", "release Action", "ad Ok", "click Dublon", "frames 460");
+            Run("press Action", "frames 20", "release Action", "frames 30", "press Action", "frames 90", "release Action", "ad Ok", "click Dublon", "android success", "frames 460");
             Restart();
             var statistics = Get<StatisticsManager>();
             Assert.Equal(2, statistics.Get("player.gameLaunch"));

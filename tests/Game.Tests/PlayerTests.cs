@@ -44,6 +44,10 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("ThirstRestore"));
             Assert.Equal("90/100", Text("Hunger"));
             Assert.Null(GameObject.Find("HungerRestore"));
+
+            Status.Thirst.SetValue(20);
+            Run("ad Ok", "frames 1", "click ThirstRestore", "android success", "frames 1");
+            Assert.Equal("70/100", Text("Thirst"));
         }
 
         [Theory]

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Acme.Cloud.DataService.Interfaces;
 using Construct;
 using Containers.Controllers;
+using LoadLevelManager;
 using Save.Models;
 using Statistics.Signals;
 using Survival.Controllers;
@@ -99,6 +102,7 @@ namespace Game.Tests
         public void TheVideoLeadsToTheBoxesOfTheConfiguredListAndTheOpenedBoxesAreSavedForTheGame()
         {
             Die();
+            var time = Data.GetObject<PlayerJson>("Player.Data").CurrentWorldTime;
             Run("click Next", "click Video", "android success", "frames 45");
             Assert.False(GameObject.Find("Restart"));
             Run("click Box0", "click Box1");
@@ -110,6 +114,15 @@ namespace Game.Tests
             Assert.Equal(opened, Data.GetObject<PlayerJson>("Player.Data").SavedItems.Select(Item));
             Run("frames 1");
             Assert.Equal("Game", Scene);
+            Assert.Equal(time, Get<SaveGameManager>().GetPlayer().CurrentWorldTime);
+        }
+
+        [Fact]
+        public void ACompletedAdRespawnsOnceWithoutTheAndroidVideo()
+        {
+            Die();
+            var output = Run("click Next", "ad Complete", "click Video", "android success", "frames 45");
+            Assert.Single(Regex.Matches(output, "player.respawn"));
         }
 
         [Fact]
@@ -131,18 +144,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachGameOverDrawsItsBoxesAnew()
+        {
+            Die();
+            var draws = new HashSet<string>();
+            for (var i = 0; i < 4; i++)
+            {
+                Run("click Next", "click NewGame", "frames 45", "click Box0", "click Box1", "click Box2");
+                draws.Add(string.Join(", ", Enumerable.Range(0, 3).Select(Box)));
+                Get<LevelManager>().LoadScene("GameOver");
+                Run("frames 1");
+            }
+
+            Assert.True(draws.Count > 1);
+        }
+
+        [Fact]
         public void TheAdBridgeTimersAskAndroidForAnInterstitialAfterTwoMinutesAFullScreenVideoAfterFiveAndAVideoAfterTen()
         {
             // A fresh bridge starts its timers with the next start.
             Object.Destroy(GameObject.Find("AndroidCallUnity"));
             Restart();
-            Run("click Crafting");
+            var thirst = Get<PlayerStatus>().Thirst;
+            thirst.SetValue(30);
+            Run("frames 1", "click ThirstRestore", "click Crafting");
             Assert.DoesNotContain("[Android] showInteractionAD", Run("frames 3590"));
             Assert.Contains("[Android] showInteractionAD 4", Run("frames 20"));
             Assert.DoesNotContain("[Android] showFullRewardVideo", Run("frames 5380"));
             Assert.Contains("[Android] showFullRewardVideo 1", Run("frames 20"));
             Assert.DoesNotContain("[Android] showRewardVideo", Run("frames 8980"));
             Assert.Contains("[Android] showRewardVideo 4", Run("frames 20"));
+            Run("android success");
+            Assert.Equal(30, thirst.Value);
         }
 
         [Fact]
@@ -154,7 +187,7 @@ namespace Game.Tests
             thirst.SetValue(30);
             Run("frames 1", "click ThirstRestore");
             var before = thirst.Value;
-            Run("android success");
+            Run("android success", "android success");
             Assert.Equal(before + 50, thirst.Value);
             Assert.Equal(100, Get<SaveGameManager>().GetPlayer().Dublon);
         }

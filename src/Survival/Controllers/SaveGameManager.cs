@@ -277,6 +277,7 @@ namespace Survival.Controllers
 
 			_statisticsInc.Fire("player.gameLaunch");
 
+			_worldTimeManager.SetTime(_playerJson);
 			Save();
 		}
 

@@ -92,8 +92,8 @@ namespace Survival.Drawers
                 _position += _velocity * Time.deltaTime;
                 var direction = _position - _previous;
                 var distance = direction.magnitude;
-                // A zero step yields a NaN direction; the distance check guards the raycast, but
-                // the rotation below still receives it.
+                // A zero step yields a NaN direction; the distance checks guard the raycast and
+                // the rotation below.
                 direction /= distance;
                 // Only layers in _maskHit stop the hook; items are picked up separately through
                 // _mask once it rests.
@@ -121,7 +121,10 @@ namespace Survival.Drawers
                 transform.position = _position;
                 _velocity.y -= _gravity * Time.deltaTime;
 
-                transform.rotation = Quaternion.LookRotation(direction);
+                if (distance > 0)
+                {
+                    transform.rotation = Quaternion.LookRotation(direction);
+                }
             }
             else
             {

@@ -47,10 +47,10 @@ namespace Survival.GameOver
         private PlayerJson _playerJson;
         private int _selected;
         /// <summary>
-        /// Incremented for each draw so boxes built in the same frame get different random
-        /// sequences.
+        /// Starts at random for each window and is incremented for each draw, so boxes built in
+        /// the same frame get different random sequences.
         /// </summary>
-        private int _seed = 1;
+        private int _seed = new System.Random().Next();
         private static bool HasInternet => Application.internetReachability != NetworkReachability.NotReachable;
 
         #endregion
@@ -122,9 +122,9 @@ namespace Survival.GameOver
             {
                 var box = _view.Create(_prefab);
                 Ingredient item = null;
-                // Needs at least two cells; drawing removes the cell, so later boxes may fall back
-                // to the configured list once it runs low.
-                if (playerInventory != null && playerInventory.Cells.Count > 1)
+                // Needs at least two cells, one of them not a hook; drawing removes the cell, so
+                // later boxes may fall back to the configured list once it runs low.
+                if (playerInventory != null && playerInventory.Cells.Count > 1 && playerInventory.Cells.Any(cell => cell.U != "Hook"))
                 {
                     item = GetRandomItemInInventory(playerInventory);
                 }
@@ -163,7 +163,8 @@ namespace Survival.GameOver
             CellData cell = null;
             var rand = new System.Random(_seed++);
             var index = 0;
-            // Rerolls while the cell is a "Hook"; a list holding only hooks never ends.
+            // Rerolls while the cell is a "Hook"; Initialize draws here only while a cell that is
+            // not a hook is left.
             do
             {
                 index = rand.Next(0, cells.Cells.Count);

@@ -157,9 +157,12 @@ namespace Survival.Windows
         {
             Debug.Log($"RespawnWindowManager OnVideo");
 
-            // Both the paid-advert callback and the video controller callback can run the
-            // completion path, each firing analytics and Next.
-            _advertise.Show(Advertise.RespawnBoxBonus, OnVideoComplete);
+            // The video controller is asked only when the paid advert failed, so the completion
+            // path runs once.
+            if (_advertise.Show(Advertise.RespawnBoxBonus, OnVideoComplete) <= AdvertiseResult.Skip)
+            {
+                return;
+            }
             AMenu.mInstance.showRateCenterAd();
             YAdsController.ShowVideo(1, 
                 "保存木筏", 

@@ -169,11 +169,14 @@ namespace Survival.Windows.Panels
         private void OnComplete(AdvertiseResult advertiseResult)
         {
             D.Log("Vidosik", _clicked, "is complete.", advertiseResult);
+            if (advertiseResult != AdvertiseResult.Ok)
+            {
+                return;
+            }
 
             // The entry key is built as "Cell" plus the index, for example "Cell3"; First throws
             // if no entry has that key.
             string id = "Cell" + _clicked;
-            // The cell is unlocked whatever the advertise result is.
             _instance.Data.First(x => x.Key == id).Value = 1;
             D.Log("VV", JsonUtility.ToJson(_instance.Data.First(x => x.Key == id)));
             _view.Deactivate(_clicked, false);

@@ -128,11 +128,9 @@ namespace Survival.Windows.Panels
         {
             foreach (Cell cell in _instance.StorageOutput.Cells)
             {
-                // The loop stops at the first empty cell, so any goods in cells after an empty one
-                // are not collected.
                 if (cell.Thing == null)
                 {
-                    break;
+                    continue;
                 }
                 if (_container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
                 {

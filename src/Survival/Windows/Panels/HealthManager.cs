@@ -152,7 +152,8 @@ namespace Survival.Windows.Panels
             Debug.Log("[Restore] Result: " + advertiseResult);
 
             // Results ordered after Skip are failures: NotReady triggers a new preload and every
-            // other failure locks the button for that type.
+            // other failure locks the button for that type. Only then is the Android video shown,
+            // so one press plays one ad and restores once.
             if(advertiseResult > AdvertiseResult.Skip)
             {
                 if(advertiseResult == AdvertiseResult.NotReady)
@@ -163,6 +164,10 @@ namespace Survival.Windows.Panels
                 {
                     ButtonLocked(type);
                 }
+            }
+            else
+            {
+                return;
             }
 
             Debug.Log("HealthManager: OnWatch");

@@ -236,7 +236,12 @@ namespace Survival.Windows.Panels
             Debug.Log("HudControlsManager: OnDubli");
 
             AMenu.mInstance.showRateCenterAd();
-            _advertise.Show(Advertise.GlobalRewarded, OnCompleteVideo);
+            // The video controller is asked only when the paid advert failed, so the chest pays
+            // once.
+            if (_advertise.Show(Advertise.GlobalRewarded, OnCompleteVideo) <= AdvertiseResult.Skip)
+            {
+                return;
+            }
             YAdsController.ShowVideo(6, "开箱子", OnCompleteVideo);
         }
 
