@@ -11,20 +11,20 @@ public class AMenu : UnityEngine.MonoBehaviour
 {
     public static AMenu mInstance;
 
-    public static bool mRayDebug;
+    public static bool mUseInstance;
 
     /// <summary>
     /// Turning this on during play creates the singleton, which the static setters below depend on.
     /// </summary>
-    public static bool debugRaycast
+    public static bool useInstance
     {
         get
         {
-            return mRayDebug;
+            return mUseInstance;
         }
         set
         {
-            mRayDebug = value;
+            mUseInstance = value;
             if (value && Application.isPlaying)
             {
                 CreateInstance();
@@ -137,9 +137,9 @@ public class AMenu : UnityEngine.MonoBehaviour
     {
         Debug.Log("AMenu  setPlayerManager  ");
         // Forces the singleton into existence before mInstance is written to.
-        if (!debugRaycast)
+        if (!useInstance)
         {
-            debugRaycast = true;
+            useInstance = true;
         }
         mInstance.playerManager = playerManager;
     }
@@ -147,9 +147,9 @@ public class AMenu : UnityEngine.MonoBehaviour
     public static void setSaveManager(SaveGameManager save)
     {
         Debug.Log("AMenu  setSaveManager  ");
-        if (!debugRaycast)
+        if (!useInstance)
         {
-            debugRaycast = true;
+            useInstance = true;
         }
         mInstance.save = save;
     }
@@ -163,9 +163,9 @@ public class AMenu : UnityEngine.MonoBehaviour
     public static void setEventPanelManager(EventPanel eventPanel)
     {
         Debug.Log("AMenu  setEventPanelManager  ");
-        if (!debugRaycast)
+        if (!useInstance)
         {
-            debugRaycast = true;
+            useInstance = true;
         }
         mInstance.eventPanel = eventPanel;
     }
@@ -183,9 +183,9 @@ public class AMenu : UnityEngine.MonoBehaviour
     public static void setEventTransition(OpenSignal<EventRewardManager, string> reward, EventData eventData)
     {
         Debug.Log("AMenu  setEventTransition  ");
-        if (!debugRaycast)
+        if (!useInstance)
         {
-            debugRaycast = true;
+            useInstance = true;
         }
         mInstance._trans = reward;
         mInstance.eventData = eventData;

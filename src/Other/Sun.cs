@@ -36,8 +36,8 @@ namespace Other
             set => _observableDay.SetValue(value);
         }
 
-        private float _x;
-        private Vector3 _vector3;
+        private float _targetAngle;
+        private Vector3 _eulerAngles;
 
         private float _state;
         private float _oldState;
@@ -68,7 +68,7 @@ namespace Other
             // 1440 minutes.
             _sunLerp = 360f / _worldTime.MinutesInDay;
 
-            _vector3 = transform.eulerAngles;
+            _eulerAngles = transform.eulerAngles;
             // Snaps lighting and rotation to the loaded time so the first frame does not sweep
             // from the scene's initial angle.
             HardSetTime();
@@ -86,12 +86,12 @@ namespace Other
             RenderSettings.ambientSkyColor = _gradientAmbient.Evaluate(_state);
             RenderSettings.skybox.SetFloat("_AtmosphereThickness", _atmosphereThickness.Evaluate(_state));
 
-            _x = 360 * _state;
+            _targetAngle = 360 * _state;
 
             // The step is scaled by TimeSpeed so the sun keeps pace with the clock;
             // MoveTowardsAngle takes the shortest path across the 360 to 0 wrap.
-            _vector3.x = Mathf.MoveTowardsAngle(_vector3.x, _x, _sunLerp * _worldTime.TimeSpeed * Time.deltaTime);
-            transform.eulerAngles = _vector3;
+            _eulerAngles.x = Mathf.MoveTowardsAngle(_eulerAngles.x, _targetAngle, _sunLerp * _worldTime.TimeSpeed * Time.deltaTime);
+            transform.eulerAngles = _eulerAngles;
 
             // Checks before writing so the observable fires only on an actual day/night change.
             if (_state > 0.6)
@@ -122,8 +122,8 @@ namespace Other
             RenderSettings.ambientSkyColor = _gradientAmbient.Evaluate(_state);
             RenderSettings.skybox.SetFloat("_AtmosphereThickness", _atmosphereThickness.Evaluate(_state));
 
-            _vector3.x = 360 * _state;
-            transform.eulerAngles = _vector3;
+            _eulerAngles.x = 360 * _state;
+            transform.eulerAngles = _eulerAngles;
 
             if (_state > 0.6)
             {

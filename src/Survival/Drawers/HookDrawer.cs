@@ -64,8 +64,8 @@ namespace Survival.Drawers
         private float _actionTime = 1f;
         private float _hookStartPullDist;
 
-        private Vector2 _vector2Temp1;
-        private Vector2 _vector2Temp2;
+        private Vector2 _hookOnPlane;
+        private Vector2 _cameraOnPlane;
 
         private HookState _state;
 
@@ -173,11 +173,11 @@ namespace Survival.Drawers
 
         private float HookDistanceAtCamInV2()
         {
-            _vector2Temp1.Set(transform.position.x, transform.position.z);
-            _vector2Temp2.Set(_camera.position.x, _camera.position.z);
+            _hookOnPlane.Set(transform.position.x, transform.position.z);
+            _cameraOnPlane.Set(_camera.position.x, _camera.position.z);
             // The clamp has no effect for a non-negative distance; the result is returned as a
             // float.
-            return Mathf.Clamp(Vector2.Distance(_vector2Temp1, _vector2Temp2), 0f, int.MaxValue);
+            return Mathf.Clamp(Vector2.Distance(_hookOnPlane, _cameraOnPlane), 0f, int.MaxValue);
         }
 
         public void Drop()
