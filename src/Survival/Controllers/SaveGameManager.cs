@@ -171,8 +171,6 @@ namespace Survival.Controllers
 		{
 			_builder.Save();
 
-			var player = Object.FindObjectOfType<Movement>();
-
 			// One unit above the free ground section so the player is not placed inside it.
 			_playerJson.Position = _builder.GetFreeSectionAir(Air.Ground, Air.Center) + Vector3.up;
 			_playerJson.Health = _stats.First(x => x.Uid == "Health").Value;

@@ -172,12 +172,11 @@ namespace Survival.GameOver
             } while (cell.U == "Hook");
             // Removal keeps one inventory cell from filling two boxes.
             cells.Cells.RemoveAt(index);
-            var ingredient = new Ingredient
+            return new Ingredient
             {
                 Thing = new ThingType(cell.U),
                 Amount = cell.Q
             };
-            return ingredient;
         }
 
         private Ingredient GetRandomItem(CellsData cells)
@@ -190,12 +189,11 @@ namespace Survival.GameOver
                 cell = cells.Cells[rand.Next(0, cells.Cells.Count)];
             } while (cell.U == "Hook");
 
-            var ingredient = new Ingredient
+            return new Ingredient
             {
                 Thing = new ThingType(cell.U),
                 Amount = cell.Q
             };
-            return ingredient;
         }
 
         #endregion
@@ -237,8 +235,7 @@ namespace Survival.GameOver
             if (_boxes[index].Video)
             {
                 _selected = index;
-                var box = _boxes[index];
-                OnCompleteVideo(AdvertiseResult.Complete, box);
+                OnCompleteVideo(AdvertiseResult.Complete, _boxes[index]);
             }
             else
             {
