@@ -448,7 +448,7 @@ namespace Survival.Controllers
 			{
 				_playerJson.Dublon = 100;
 				var collider = _constructions.Find("ColliderBarrier");
-				var collider1 = _builder.Create(new Section
+				var barrier = _builder.Create(new Section
 					{
 						Uid = Guid.NewGuid().ToString(),
 						Element = "ColliderBarrier",
@@ -466,7 +466,7 @@ namespace Survival.Controllers
 				{
 					if (s != "Look")
 						return;
-					_builder.RemoveObject(collider1.Uid);
+					_builder.RemoveObject(barrier.Uid);
 					_tutorialStepDone.Unlisten(_stepDone);
 				};
 				_tutorialStepDone.Listen(_stepDone);
