@@ -38,7 +38,7 @@ namespace Survival.Models
         /// <summary>
         /// The current time in whole UTC seconds, the clock that Refresh gets.
         /// </summary>
-        public static long Now => DateTime.UtcNow.ToFileTimeUtc() / 10000000;
+        public static long Now => DateTime.UtcNow.ToFileTimeUtc() / TimeSpan.TicksPerSecond;
 
         public string Name { get; }
         public string Panel { get; }

@@ -233,9 +233,9 @@ namespace Survival.Windows.Panels
 
                 if (c > 0)
                 {
-                    // File time counts 100-nanosecond ticks, so dividing by 10,000,000 gives whole
-                    // seconds.
-                    _seconds = System.DateTime.UtcNow.ToFileTimeUtc() / 10000000;
+                    // File time counts 100-nanosecond ticks, the ticks of a TimeSpan, so this gives
+                    // whole seconds.
+                    _seconds = System.DateTime.UtcNow.ToFileTimeUtc() / TimeSpan.TicksPerSecond;
 
                     _stations.Current.Refresh(_seconds);
 
